@@ -1,6 +1,6 @@
 /*
  * The start: plays the engine's part for a short run. It records a bike driven by a script for a
- * few seconds, replays it, then saves a track with two obstacles and lists it.
+ * few seconds, replays it with a pause, then saves a track with two obstacles and lists it.
  */
 using System;
 using UnityEngine;
@@ -27,10 +27,19 @@ public static class Program {
 		Console.WriteLine("recorded 3 s, the bike ended at " + Describe(moto.transform.position));
 
 		recorder.StartPlayback(false);
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < 3; i++) {
 			RunFrames(10);
 			Console.WriteLine("replay at " + (Time.time - recorder.StartTime).ToString("0.00") + " s: " + Describe(moto.transform.position));
 		}
+		recorder.PausePlayBack();
+		RunFrames(20);
+		Console.WriteLine("paused for 1 s: " + Describe(moto.transform.position));
+		recorder.StartPlayback(false);
+		while (!recorder.IsPlaybackEnded) {
+			RunFrames(10);
+			Console.WriteLine("replay at " + (Time.time - recorder.StartTime).ToString("0.00") + " s: " + Describe(moto.transform.position));
+		}
+		Console.WriteLine("replay ended");
 
 		Track track = new Track("Example_Track", Track.CUSTOM_TYPE);
 		track.trackLine = Smoother.SmoothArray(new Vector3[] { new Vector3(0.0f, 0.0f, 0.0f), new Vector3(10.0f, 2.0f, 0.0f), new Vector3(20.0f, 0.0f, 0.0f) }, 2);

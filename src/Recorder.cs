@@ -69,30 +69,87 @@ public class Recorder : MonoBehaviour {
 	}
 
 	public void RegisterRecordedObject (Transform trns, float factor, string scriptName, bool deleteParent) {
+		recObj = trns.gameObject.AddComponent<RecordedObject>();
+		recObj.StartList(factor, scriptName, deleteParent);
 	}
 
 	public void RegisterRecordedObject (Transform trns, string scriptName, bool deleteParent) {
+		RegisterRecordedObject(trns, 1.0f, scriptName, deleteParent);
 	}
 	
 	void Update () {
+		if(isRecording) {
+			timefr = Time.time - startTime;
+			
+			// a recorder frame passes each time the clock has moved myTimeScale seconds
+			if(timefr - currLatestTime >= myTimeScale) {
+				currentFrame++;
+				currLatestTime = timefr;
+			}
+		}
+		else if(isPlayback && !isPause) {
+			timefr = Time.time - startTime;
+		}
 	}
 	
 	public void StartRecording () {
+		isRecording = true;
+		isPlayback = false;
+		isStopping = false;
+		isPause = false;
+		isPlaybackEnded = false;
+		isRestart = false;
+		
+		startTime = Time.time;
+		currentFrame = 0;
+		timefr = 0.0f;
+		currLatestTime = 0.0f;
 	}
 	
 	
 	public void StopRecording () {
+		isRecording = false;
 	}
 	
 	public void StopPlayBack () {
+		isPlayback = false;
+		isPause = false;
+		isPlaybackEnded = false;
+		isStopping = true;
 	}
 	
 	public void PausePlayBack () {
+		if(isPlayback)
+			isPause = true;
 	}
 	
 	public void StartPlayback (bool willPlaySound) {
+		this.willPlaySound = willPlaySound;
+		
+		// resuming goes on from the paused moment
+		if(isPause) {
+			isPause = false;
+			startTime = Time.time - timefr;
+		}
+		else {
+			startTime = Time.time;
+		}
+		
+		isPlayback = true;
+		isRecording = false;
+		isStopping = false;
+		isPlaybackEnded = false;
+		isRestart = false;
 	}
 	
 	public void SetRestart () {
+		isRestart = true;
+		isRecording = false;
+		isPlayback = false;
+		isStopping = false;
+		isPause = false;
+		isPlaybackEnded = false;
+		
+		currentFrame = 0;
 	}
 }
