@@ -28,16 +28,14 @@ public static class Program {
 
 		recorder.StartPlayback(false);
 		for (int i = 0; i < 3; i++) {
-			RunFrames(10);
-			Console.WriteLine("replay at " + (Time.time - recorder.StartTime).ToString("0.00") + " s: " + Describe(moto.transform.position));
+			ReplayFrames(recorder, moto);
 		}
 		recorder.PausePlayBack();
 		RunFrames(20);
 		Console.WriteLine("paused for 1 s: " + Describe(moto.transform.position));
 		recorder.StartPlayback(false);
 		while (!recorder.IsPlaybackEnded) {
-			RunFrames(10);
-			Console.WriteLine("replay at " + (Time.time - recorder.StartTime).ToString("0.00") + " s: " + Describe(moto.transform.position));
+			ReplayFrames(recorder, moto);
 		}
 		Console.WriteLine("replay ended");
 
@@ -63,6 +61,11 @@ public static class Program {
 			Time.time += frameTime;
 			Engine.RunFrame();
 		}
+	}
+
+	private static void ReplayFrames (Recorder recorder, GameObject moto) {
+		RunFrames(10);
+		Console.WriteLine("replay at " + (Time.time - recorder.StartTime).ToString("0.00") + " s: " + Describe(moto.transform.position));
 	}
 
 	private static string Describe (Vector3 position) {

@@ -93,12 +93,8 @@ public class Recorder : MonoBehaviour {
 	}
 	
 	public void StartRecording () {
+		ClearFlags();
 		isRecording = true;
-		isPlayback = false;
-		isStopping = false;
-		isPause = false;
-		isPlaybackEnded = false;
-		isRestart = false;
 		
 		startTime = Time.time;
 		currentFrame = 0;
@@ -135,21 +131,23 @@ public class Recorder : MonoBehaviour {
 			startTime = Time.time;
 		}
 		
+		ClearFlags();
 		isPlayback = true;
-		isRecording = false;
-		isStopping = false;
-		isPlaybackEnded = false;
-		isRestart = false;
 	}
 	
 	public void SetRestart () {
+		ClearFlags();
 		isRestart = true;
+		
+		currentFrame = 0;
+	}
+	
+	private void ClearFlags () {
 		isRecording = false;
 		isPlayback = false;
 		isStopping = false;
 		isPause = false;
 		isPlaybackEnded = false;
-		
-		currentFrame = 0;
+		isRestart = false;
 	}
 }
