@@ -94,9 +94,8 @@ public class RecordedObject : MonoBehaviour {
 			else if(Recorder.Instance.IsStopping) {
 				
 				latestFrame = 0;
-				if(obj) {
-					// Stopping snaps the object back to the first sample, so at least one sample
-					// must exist.
+				// Stopping snaps the object back to the first sample, if there is one.
+				if(obj && framesData.Count > 0) {
 					obj.position = new Vector3(framesData[0].dataPos[0],
 						framesData[0].dataPos[1], 
 						framesData[0].dataPos[2]);
@@ -110,7 +109,7 @@ public class RecordedObject : MonoBehaviour {
 			else if(Recorder.Instance.IsPlayback) {
 				
 				// A still-enabled script marks the first playback frame: physics is frozen, the
-				// object snaps to the first sample and control passes to this component.
+				// object snaps to the first sample, if any, and control passes to this component.
 				if(theScript.enabled) {
 						
 					if(obj.rigidbody) {
@@ -118,9 +117,11 @@ public class RecordedObject : MonoBehaviour {
 						obj.rigidbody.useGravity = false;
 					}
 						
-					obj.position = new Vector3(framesData[0].dataPos[0], framesData[0].dataPos[1], framesData[0].dataPos[2]);
-					obj.rotation = new Quaternion(framesData[0].dataRot[0],
-								    framesData[0].dataRot[1], framesData[0].dataRot[2], framesData[0].dataRot[3]);
+					if(framesData.Count > 0) {
+						obj.position = new Vector3(framesData[0].dataPos[0], framesData[0].dataPos[1], framesData[0].dataPos[2]);
+						obj.rotation = new Quaternion(framesData[0].dataRot[0],
+									    framesData[0].dataRot[1], framesData[0].dataRot[2], framesData[0].dataRot[3]);
+					}
 					latestFrame = 0;
 					theScript.enabled = false;
 					

@@ -54,8 +54,10 @@ public class RecordedParticle : MonoBehaviour {
 			isPlayback = false;
 			latestFrame = 0;
 			
-			bikeParticleEmitter.emit = framesData[0].isEmitting;
-			bikeParticleEmitter.localVelocity = new Vector3(framesData[0].pVel,15.0f,0.0f);
+			if (framesData.Count > 0) {
+				bikeParticleEmitter.emit = framesData[0].isEmitting;
+				bikeParticleEmitter.localVelocity = new Vector3(framesData[0].pVel,15.0f,0.0f);
+			}
 						
 			if (!bikeParticleEmitter.enabled) {
 				bikeParticleEmitter.enabled = true;
@@ -71,8 +73,10 @@ public class RecordedParticle : MonoBehaviour {
 				isPlayback = true;
 				latestFrame = 0;
 				
-				bikeParticleEmitter.emit = framesData[0].isEmitting;
-				bikeParticleEmitter.localVelocity = new Vector3(framesData[0].pVel,15.0f,0.0f);
+				if (framesData.Count > 0) {
+					bikeParticleEmitter.emit = framesData[0].isEmitting;
+					bikeParticleEmitter.localVelocity = new Vector3(framesData[0].pVel,15.0f,0.0f);
+				}
 			}
 			
 			PlayFrameData(Time.time-Recorder.Instance.StartTime);

@@ -123,6 +123,15 @@ public class ReplayTests : Scene {
 		Assert.True(holder);
 		Run(1);
 		Assert.Equal(Time.time, moto.transform.position.x);
+
+		// nothing recorded since the restart: the replay ends at once and stopping leaves the bike
+		recorder.StartPlayback(false);
+		Run(1);
+		Assert.True(recorder.IsPlaybackEnded);
+		Vector3 left = moto.transform.position;
+		recorder.StopPlayBack();
+		Run(1);
+		Assert.Equal(left, moto.transform.position);
 	}
 
 	[Fact]
@@ -243,6 +252,17 @@ public class ReplayTests : Scene {
 		Run(1);
 		Assert.False(emitter.enabled);
 		Assert.False(wheelSound.isPlaying);
+
+		// nothing recorded since the restart: playing and stopping keep the emitter going
+		recorder.SetRestart();
+		Run(1);
+		recorder.StartPlayback(true);
+		Run(1);
+		recorder.PausePlayBack();
+		Run(1);
+		recorder.StopPlayBack();
+		Run(1);
+		Assert.True(emitter.enabled);
 	}
 
 	[Fact]
