@@ -117,12 +117,14 @@ public class TrackRepository : MonoBehaviour
 	}
     public void ProcessTrackList(string[] trackList)
     {
+        // if last thread not finished -- stop it and wait for it to end
+        if (myThread != null) {
+            myThread.Abort();
+            myThread.Join();
+        }
+
         this.taskComplete = false;
         this.trackList = trackList;
-
-        // if last thread not finished -- stop it
-        if (myThread != null)
-            myThread.Abort();
 
         // Start a new thread
         myThread = new Thread(new ThreadStart(ProcessList));
@@ -136,7 +138,9 @@ public class TrackRepository : MonoBehaviour
         {
             longTrackList[i] = trackList[i];
             trackList[i] = longTrackList[i].Split("|"[0])[0];
-            trackList[i] = trackList[i].Trim().Substring(0, trackList[i].IndexOf(".trk"));
+            trackList[i] = trackList[i].Trim();
+            if (trackList[i].IndexOf(".trk") != -1)
+                trackList[i] = trackList[i].Substring(0, trackList[i].IndexOf(".trk"));
             trackList[i] = trackList[i].Replace("_", " ");
         }
 

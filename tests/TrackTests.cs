@@ -139,6 +139,11 @@ public class TrackTests : Scene {
 		WaitFor(repository);
 		Assert.Equal(new[] { "Dune" }, repository.TrackList);
 		Assert.Equal(new[] { "Dune.trk|me|9" }, repository.LongTrackList);
+
+		// a list read from a file that ends with a newline
+		repository.ProcessTrackList("Sand.trk|you|3\n".Split('\n'));
+		WaitFor(repository);
+		Assert.Equal(new[] { "Sand", "" }, repository.TrackList);
 	}
 
 	private static void WaitFor (TrackRepository repository) {
