@@ -10,7 +10,6 @@ using UnityEngine;
 public class RecordMotoSound : MonoBehaviour {
 	
 	private System.Collections.Generic.List<MotoSoundData> framesData;
-	private MotoSoundData tempData;
 	
 	private AudioClip[] clips;
 	private int currentClip;

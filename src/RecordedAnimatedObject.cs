@@ -13,7 +13,6 @@ public class AnimatedSoundData {
 
 public class RecordedAnimatedObject : MonoBehaviour {
 	private List<AnimatedSoundData> frameData;
-	private AnimatedSoundData tempData;
 	private int latestFrame;
 	
 	private float audioVol;
@@ -51,9 +50,7 @@ public class RecordedAnimatedObject : MonoBehaviour {
 	}
 	
 	public void RecordSoundData (float timefr, int soundIndex) {
-		tempData = new AnimatedSoundData(timefr,soundIndex);
-		
-		frameData.Add(tempData);
+		frameData.Add(new AnimatedSoundData(timefr,soundIndex));
 	}
 	
 	private void PlayFrameData (float timefr) {
@@ -63,7 +60,7 @@ public class RecordedAnimatedObject : MonoBehaviour {
 		
 		if (frameData.Count > latestFrame + 1 && timefr >= frameData[latestFrame + 1].timefr) {
 			latestFrame ++;
-			mySource.PlayOneShot(clips[(int) frameData[latestFrame].soundIndex],audioVol);
+			mySource.PlayOneShot(clips[frameData[latestFrame].soundIndex],audioVol);
 				}
 	}
 }

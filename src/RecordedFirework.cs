@@ -13,7 +13,6 @@ public class RecordedFirework : MonoBehaviour {
 
 	// data container
 	private System.Collections.Generic.List<FireworkData> frameData;
-	private FireworkData tempData;
 	private int latestFrame;
 	
 	private Transform firework;

@@ -55,7 +55,7 @@ public class RecordedObject : MonoBehaviour {
 		
 		// An object named Obstacle is controlled through its parent's script rather than its own.
 		theObj = gameObject.name.Equals("Obstacle") ? obj.parent.gameObject : gameObject;
-		theScript = (theObj.GetComponent(scriptName)) as MonoBehaviour;
+		theScript = theObj.GetComponent(scriptName) as MonoBehaviour;
 		
 		latestFrame = 0;
 		

@@ -15,9 +15,7 @@ public class RecordedParticle : MonoBehaviour {
 	private float v1 = 0f;
 	private float v2 = 0f;
 	private float t = 0f;
-	private Vector3 newVel = Vector3.zero;
 
-	private float tempVel = 0f;
 	private AudioSource myAudio;
 	
 	// Use this for initialization
@@ -115,7 +113,7 @@ public class RecordedParticle : MonoBehaviour {
 				v2 = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
 			}
 
-			t = ((v1 / v2)*0.9f);
+			t = (v1 / v2)*0.9f;
 
 			bikeParticleEmitter.emit = framesData[latestFrame].isEmitting;
 
@@ -128,9 +126,7 @@ public class RecordedParticle : MonoBehaviour {
 				myAudio.Stop();
 			}
 
-			tempVel = bikeParticleEmitter.localVelocity.x;
-			tempVel = Mathf.Lerp(tempVel, framesData[latestFrame].pVel,t);
-			bikeParticleEmitter.localVelocity = new Vector3(tempVel,15.0f,0.0f);
+			bikeParticleEmitter.localVelocity = new Vector3(Mathf.Lerp(bikeParticleEmitter.localVelocity.x, framesData[latestFrame].pVel,t),15.0f,0.0f);
 		}
 	}
 }

@@ -49,7 +49,6 @@ public class Recorder : MonoBehaviour {
 	private float timefr;
 
 	private static Recorder instance;
-    private RecordedObject recObj;
 	private float myTimeScale = .2f;
 	
 	public static Recorder Instance {
@@ -69,8 +68,7 @@ public class Recorder : MonoBehaviour {
 	}
 
 	public void RegisterRecordedObject (Transform trns, float factor, string scriptName, bool deleteParent) {
-		recObj = trns.gameObject.AddComponent<RecordedObject>();
-		recObj.StartList(factor, scriptName, deleteParent);
+		trns.gameObject.AddComponent<RecordedObject>().StartList(factor, scriptName, deleteParent);
 	}
 
 	public void RegisterRecordedObject (Transform trns, string scriptName, bool deleteParent) {

@@ -16,7 +16,6 @@ public class RollerSoundData
 public class RecorderRollerSound : MonoBehaviour {
 	private bool isRecording;
 	private List<RollerSoundData> framesData;
-	private RollerSoundData tempData;
 	
 	private AudioSource mySource;
 	private float mVolume;
@@ -27,7 +26,6 @@ public class RecorderRollerSound : MonoBehaviour {
 	private float v1 = 0f;
 	private float v2 = 0f;
 	private float t = 0f;
-	private float tempPitch = 0f;
 	
 	
 	public void InitScript (float theVolume) {
@@ -84,8 +82,7 @@ public class RecorderRollerSound : MonoBehaviour {
 			framesData.Clear();
 			framesData.Add(new RollerSoundData(0.0f,false,100));
 		}else if (isRecording) {
-			tempData = new RollerSoundData(timefr,mySource.isPlaying,FloatToByte(mySource.pitch));
-			framesData.Add(tempData);
+			framesData.Add(new RollerSoundData(timefr,mySource.isPlaying,FloatToByte(mySource.pitch)));
 			
 			latestFrame ++;
 		}
@@ -119,7 +116,7 @@ public class RecorderRollerSound : MonoBehaviour {
 			}
 
 			
-			t = (v1 / v2);
+			t = v1 / v2;
 			
 			mySource.volume = mVolume;
 			
@@ -133,9 +130,7 @@ public class RecorderRollerSound : MonoBehaviour {
 	}
 	
 	private float ByteToFloat (byte thePitch) {
-		tempPitch = thePitch;
-		
-		return ((tempPitch) * 0.01f);
+		return thePitch * 0.01f;
 	}
 	
 }

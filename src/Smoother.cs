@@ -32,7 +32,6 @@ public class Smoother {
 		// One extra key repeats the last y one step past 1.0, so the Hermite evaluation can always
 		// read the point after the span's end.
 		Point[] tempPoints = new Point[inArr.Length + 1];
-		Vector3 tempVect3 = inArr[0];
 		float spanLen = 1.0f;
 		// The x step comes from the first two points only: x0 = 0, x1 = 3 and factor 2 give a step
 		// of 1.
@@ -58,7 +57,6 @@ public class Smoother {
 			i1 += segLen;
 		}
 
-		tempPoints = null;
 		return arr;
 	}
 
@@ -102,7 +100,7 @@ public class Smoother {
 		float tSquared = t * t;
 		float tCubed = t * tSquared;
 
-		float tempPoint1 = points[(( idxFirstPoint <= 0 ) ? 0 : idxFirstPoint - 1)].point;
+		float tempPoint1 = points[( idxFirstPoint <= 0 ) ? 0 : idxFirstPoint - 1].point;
 		float tempPoint2 = points[idxFirstPoint].point;
 		float tempPoint3 = points[idxFirstPoint + 1].point;
 		float tempPoint4 = points[idxFirstPoint + 2].point;
