@@ -137,7 +137,7 @@ public class TrackRepository : MonoBehaviour
         for (int i = 0; i < longTrackList.Length; i++)
         {
             longTrackList[i] = trackList[i];
-            trackList[i] = longTrackList[i].Split("|"[0])[0];
+            trackList[i] = longTrackList[i].Split('|')[0];
             trackList[i] = trackList[i].Trim();
             if (trackList[i].IndexOf(".trk") != -1)
                 trackList[i] = trackList[i].Substring(0, trackList[i].IndexOf(".trk"));
