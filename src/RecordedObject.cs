@@ -32,8 +32,8 @@ public class RecordedObject : MonoBehaviour {
 	// aux vars to include t
 	private Vector3 destPos;
 	private Quaternion destRot;
-	private float v1;
-	private float v2;
+	private float elapsed;
+	private float interval;
 	private float t;
 	
 	// controlling script and its object
@@ -174,18 +174,18 @@ public class RecordedObject : MonoBehaviour {
 		if(framesData.Count > latestFrame && obj != null) {
 			
 			if(latestFrame == 0) {
-				v1 = timefr;
-				v2 = framesData[latestFrame].timefr;
+				elapsed = timefr;
+				interval = framesData[latestFrame].timefr;
 			}
 			else{
-				v1 = timefr - framesData[latestFrame-1].timefr;
-				v2 = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
+				elapsed = timefr - framesData[latestFrame-1].timefr;
+				interval = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
 			}
 			
 			// t is the elapsed fraction of the current interval times factor. Samples at 1.0 and
 			// 1.5 with the clock at 1.2 and factor 1 give 0.2 / 0.5 = 0.4. Lerp and Slerp clamp t
 			// to 0..1 and move from the current pose, not from the previous sample.
-			t = (v1/v2) * factor;
+			t = (elapsed/interval) * factor;
 				
 			destPos = new Vector3(framesData[latestFrame].dataPos[0], 
 				framesData[latestFrame].dataPos[1], 

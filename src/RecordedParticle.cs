@@ -12,8 +12,8 @@ public class RecordedParticle : MonoBehaviour {
 	private ParticleRecordData tempData;
 	private int latestFrame;
 	
-	private float v1 = 0f;
-	private float v2 = 0f;
+	private float elapsed = 0f;
+	private float interval = 0f;
 	private float t = 0f;
 
 	private AudioSource myAudio;
@@ -106,14 +106,14 @@ public class RecordedParticle : MonoBehaviour {
 
 		if (framesData.Count > latestFrame) {
 			if (latestFrame == 0) {
-				v1 = timefr;
-				v2 = framesData[latestFrame].timefr;
+				elapsed = timefr;
+				interval = framesData[latestFrame].timefr;
 			}else {
-				v1 = timefr - framesData[latestFrame-1].timefr;
-				v2 = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
+				elapsed = timefr - framesData[latestFrame-1].timefr;
+				interval = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
 			}
 
-			t = (v1 / v2)*0.9f;
+			t = (elapsed / interval)*0.9f;
 
 			bikeParticleEmitter.emit = framesData[latestFrame].isEmitting;
 

@@ -23,8 +23,8 @@ public class RecorderRollerSound : MonoBehaviour {
 	
 	private bool isPlayback;
 	
-	private float v1 = 0f;
-	private float v2 = 0f;
+	private float elapsed = 0f;
+	private float interval = 0f;
 	private float t = 0f;
 	
 	
@@ -108,15 +108,15 @@ public class RecorderRollerSound : MonoBehaviour {
 			}
 			
 			if (latestFrame == 0) {
-				v1 = timefr;
-				v2 = framesData[latestFrame].timefr;
+				elapsed = timefr;
+				interval = framesData[latestFrame].timefr;
 			}else {
-				v1 = timefr - framesData[latestFrame-1].timefr;
-				v2 = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
+				elapsed = timefr - framesData[latestFrame-1].timefr;
+				interval = framesData[latestFrame].timefr - framesData[latestFrame-1].timefr;
 			}
 
 			
-			t = v1 / v2;
+			t = elapsed / interval;
 			
 			mySource.volume = mVolume;
 			

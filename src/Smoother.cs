@@ -48,13 +48,13 @@ public class Smoother {
 		tempPoints[i] = new Point( inArr[i - 1].y, timeStep * i );
 
 		arr[0] = inArr[0];
-		float i1 = inArr[0].x + segLen;
+		float xPos = inArr[0].x + segLen;
 		int j = 1;
 
 		for( i = 1; i < arr.Length; ++i ) {
 			timeParam = i * spanLen / ( arr.Length - 1 );
-			arr[i] = new Vector3( i1, GetHermiteAtTime( timeParam, ref tempPoints ), 0);
-			i1 += segLen;
+			arr[i] = new Vector3( xPos, GetHermiteAtTime( timeParam, ref tempPoints ), 0);
+			xPos += segLen;
 		}
 
 		return arr;
@@ -100,27 +100,27 @@ public class Smoother {
 		float tSquared = t * t;
 		float tCubed = t * tSquared;
 
-		float tempPoint1 = points[( idxFirstPoint <= 0 ) ? 0 : idxFirstPoint - 1].point;
-		float tempPoint2 = points[idxFirstPoint].point;
-		float tempPoint3 = points[idxFirstPoint + 1].point;
-		float tempPoint4 = points[idxFirstPoint + 2].point;
-		float tensVal = 0.5f;
+		float prevPoint = points[( idxFirstPoint <= 0 ) ? 0 : idxFirstPoint - 1].point;
+		float startPoint = points[idxFirstPoint].point;
+		float endPoint = points[idxFirstPoint + 1].point;
+		float nextPoint = points[idxFirstPoint + 2].point;
+		float tension = 0.5f;
 
 		// Tangents use tension 0.5 across neighbouring keys, and the previous index is clamped to
 		// 0 on the first span.
-		float tempVect1 = tensVal * ( tempPoint3 - tempPoint1 );
-		float tempVect2 = tensVal * ( tempPoint4 - tempPoint2 );
+		float tangent1 = tension * ( endPoint - prevPoint );
+		float tangent2 = tension * ( nextPoint - startPoint );
 
-		// These are the Hermite basis weights: t = 0 yields tempPoint2 and t = 1 yields
-		// tempPoint3.
-		float rotateFactor1 = ( 2.0f * tCubed - 3.0f * tSquared + 1.0f );
-		float rotateFactor2 = ( -2.0f * tCubed + 3.0f * tSquared );
-		float rotateFactor3 = ( tCubed - 2.0f * tSquared + t );
-		float rotateFactor4 = ( tCubed - tSquared );
+		// These are the Hermite basis weights: t = 0 yields startPoint and t = 1 yields
+		// endPoint.
+		float basis1 = ( 2.0f * tCubed - 3.0f * tSquared + 1.0f );
+		float basis2 = ( -2.0f * tCubed + 3.0f * tSquared );
+		float basis3 = ( tCubed - 2.0f * tSquared + t );
+		float basis4 = ( tCubed - tSquared );
 
-		return ( rotateFactor1 * tempPoint2 +
-			rotateFactor2 * tempPoint3 +
-			rotateFactor3 * tempVect1 +
-			rotateFactor4 * tempVect2 );
+		return ( basis1 * startPoint +
+			basis2 * endPoint +
+			basis3 * tangent1 +
+			basis4 * tangent2 );
 	}
 }

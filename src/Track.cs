@@ -20,7 +20,7 @@ public class Track {
 	
 	
 	private string trackDirectory;
-	private string secondTrackDirectory;
+	private string onlineTrackDirectory;
 	private string customTrackDirectory;
 	private string path;
 	private string trackFile;
@@ -54,15 +54,15 @@ public class Track {
 	public Track () {
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			customTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Custom Tracks";
-			secondTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
+			onlineTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
 			trackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Original Tracks";
 		} else if (Application.platform == RuntimePlatform.Android) {
 			customTrackDirectory = Application.persistentDataPath +"/Custom Tracks";
-			secondTrackDirectory = Application.persistentDataPath +"/Online Tracks";
+			onlineTrackDirectory = Application.persistentDataPath +"/Online Tracks";
 			trackDirectory = Application.persistentDataPath +"/Original Tracks";
 		} else {
 			customTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-			secondTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+			onlineTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
 			trackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
 		}
 		obstacles = new List<TrackObstacle>();
@@ -73,15 +73,15 @@ public class Track {
 	public Track (string trackName, int trackType) {
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			customTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Custom Tracks";
-			secondTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
+			onlineTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
 			trackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Original Tracks";
 		} else if (Application.platform == RuntimePlatform.Android) {
 			customTrackDirectory = Application.persistentDataPath +"/Custom Tracks";
-			secondTrackDirectory = Application.persistentDataPath +"/Online Tracks";
+			onlineTrackDirectory = Application.persistentDataPath +"/Online Tracks";
 			trackDirectory = Application.persistentDataPath +"/Original Tracks";
 		} else {
 			customTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-			secondTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+			onlineTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
 			trackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
 		}
 
@@ -94,15 +94,15 @@ public class Track {
 	public Track (string trackName, byte[] trackData) {
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			customTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Custom Tracks";
-			secondTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
+			onlineTrackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Online Tracks";
 			trackDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal),"Library/Caches") + "/Motorbike/Original Tracks";
 		} else if (Application.platform == RuntimePlatform.Android) {
 			customTrackDirectory = Application.persistentDataPath +"/Custom Tracks";
-			secondTrackDirectory = Application.persistentDataPath +"/Online Tracks";
+			onlineTrackDirectory = Application.persistentDataPath +"/Online Tracks";
 			trackDirectory = Application.persistentDataPath +"/Original Tracks";
 		} else {
 			customTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-			secondTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+			onlineTrackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
 			trackDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
 		}
 		this.trackName = trackName;
@@ -179,7 +179,7 @@ public class Track {
 	}
 	
 	public void SaveOnlineTrack () {
-			path = secondTrackDirectory;
+			path = onlineTrackDirectory;
 			SaveTrackData ();
 			
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -236,7 +236,7 @@ public class Track {
 	}
 
 	public bool LoadOfflineTrack () {
-		path = secondTrackDirectory;
+		path = onlineTrackDirectory;
 
 		if (!OnlineTrackExists())
 			return false;
@@ -366,7 +366,7 @@ public class Track {
 	}
 	
 	public bool OnlineTrackExists () {
-		path = secondTrackDirectory;
+		path = onlineTrackDirectory;
 		
 		string file=path+"/"+ trackName +".trk";
 		
@@ -384,7 +384,7 @@ public class Track {
 	}
 	
 	public string GetOfflineDirectoryPath () {
-		return secondTrackDirectory;
+		return onlineTrackDirectory;
 	}
 	
 	public string GetCustomDirectoryPath () {
