@@ -121,13 +121,10 @@ public class Recorder : MonoBehaviour {
 		this.willPlaySound = willPlaySound;
 		
 		// resuming goes on from the paused moment
-		if(isPause) {
-			isPause = false;
+		if(isPause)
 			startTime = Time.time - timefr;
-		}
-		else {
+		else
 			startTime = Time.time;
-		}
 		
 		ClearFlags();
 		isPlayback = true;
